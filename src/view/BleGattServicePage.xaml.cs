@@ -1,0 +1,205 @@
+using System;
+using Xamarin.Forms;
+using System.Text;
+using Acr.UserDialogs;
+using ble.net.sampleapp.viewmodel;
+using ble.net.sampleapp.util;
+
+namespace ble.net.sampleapp.view
+{
+    public partial class BleGattServicePage : BasePage
+    {
+        private readonly IUserDialogs m_dialogManager;
+
+        public BleGattServicePage(BleGattServiceViewModel model)
+        {
+            InitializeComponent();
+            BindingContext = model;
+            m_dialogManager = UserDialogs.Instance;
+        }
+
+        void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            var listView = (ListView)sender;
+            listView.SelectedItem = null;
+        }
+
+        private void OnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            int m_valor = int.Parse(e.NewTextValue);
+            if (m_valor < 0 || m_valor > 4095 )
+            {
+                m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 4095.", "Valores histerese");
+                ((Entry)sender).Text = e.OldTextValue;
+            }
+        }
+        void btnChamarPagina_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Page1());
+
+        }
+
+        public void valueChange_Slider(object sender, ValueChangedEventArgs e)
+        {
+        }
+
+        private void entryTag_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            if (e.NewTextValue.Length > 4)
+            {
+                m_dialogManager.Alert("Permitido apenas 4 caracteres.", "Tag");
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+
+            string caracter = e.NewTextValue.Substring(e.NewTextValue.Length - 1);
+            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(caracter);
+            if (byte_caracter[0] > 47 && byte_caracter[0] < 91)
+            {
+                return;
+            }
+            else
+            {
+                m_dialogManager.Alert("Caracter não permitido. Os caracteres permitidos são: A a Z (maiúsculo) e 0 a 9.", "Tag");
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+        }
+
+        private void valueChange_SliderDAC(object sender, ValueChangedEventArgs e)
+        {
+        }
+
+        private void entrySenha_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        private void entryCoefTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            string caracter = e.NewTextValue.Substring(e.NewTextValue.Length - 1);
+            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(caracter);
+            if (byte_caracter[0] == 46)
+            {
+                m_dialogManager.Alert("Favor usar a vírgula como separdor de ponto decimal.", "Coef Temp");
+                ((Entry)sender).Text = e.OldTextValue;
+            }
+
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            double m_x;
+            if (!double.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                double m_valor = double.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 9.999)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 9,999.", "Valores Coeficiente de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private void entryRefTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                int m_valor = int.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 99)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 99.", "Valores Referencia de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
+
+        }
+
+        private void entryOffsetTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                int m_valor = int.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 999)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 999.", "Valores Offset da compensação de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
+
+
+        }
+
+        private void button_Ref_Clicked(object sender, System.EventArgs e)
+        {
+        }
+
+        private void button_Tag_Clicked(object sender, System.EventArgs e)
+        {
+
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            return base.OnBackButtonPressed();
+        }
+
+        void slider_Histerese_ValueChanged(object sender, ValueChangedEventArgs e)
+        {
+        }
+
+        void slider_Span_ValueChanged(object sender, ValueChangedEventArgs e)
+        {
+        }
+    }
+}
