@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ble.net.sampleapp.view {
-	[XamlFilePath("view\\BleDeviceScannerPage.xaml")]
 	public partial class BleDeviceScannerPage : BasePage {
 
 		public BleDeviceScannerPage(BleDeviceScannerViewModel vm, BleGattServerViewModel model) {

@@ -21,7 +21,7 @@ namespace ble.net.sampleapp.view
             }
             else
             {
-                (BindingContext as BleGattServicePageViewModel)?.UpdateAllCharacteristicsCommand.Execute(null);
+                (BindingContext as BleGattServiceViewModel)?.UpdateAllCharacteristicsCommand.Execute(null);
             }
         }
         async Task CheckAndRequestLoc()
@@ -59,11 +59,14 @@ namespace ble.net.sampleapp.view
             };
             deviceNameLabel.SetBinding(Label.TextProperty, new Binding("DeviceNameCharacteristic"));
 
+            var refreshButton = new Button { Text = "Atualizar" };
+            refreshButton.Clicked += Button_OnClicked;
+
             var headerLayout = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
                 Padding = gridPadding,
-                Children = { configurationLabel, deviceNameLabel }
+                Children = { configurationLabel, deviceNameLabel, refreshButton }
             };
 
             var rootLayout = new StackLayout
@@ -105,7 +108,7 @@ namespace ble.net.sampleapp.view
 
         private async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var item = e.SelectedItem as GattCharacteristicTableCell;
+            var item = e.SelectedItem as BleGattCharacteristicViewModel;
             if (item == null)
             {
                 return;
@@ -113,7 +116,7 @@ namespace ble.net.sampleapp.view
 
             var properties = new Dictionary<string, object>
             {
-                {"CharacteristicUUID", item.UUID}
+                {"CharacteristicUUID", item.Id}
             };
             await NavigateToPageAsync(Settings.BleGattCharacteristicPage, properties);
             await (sender as ListView).DeselectItemAsync();

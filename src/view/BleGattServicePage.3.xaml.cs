@@ -6,7 +6,7 @@ namespace ble.net.sampleapp.view
 	public partial class BleGattServicePage : global::ble.net.sampleapp.util.BasePage
 	{
 		
-		object LoadDataTemplate ()
+		object LoadCharacteristic6e4000003Template ()
 		{
 			var __cell = new global::Xamarin.Forms.ViewCell ();
 			var __frame = new global::Xamarin.Forms.Frame ();

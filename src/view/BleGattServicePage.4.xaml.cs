@@ -16,7 +16,7 @@ namespace ble.net.sampleapp.view
 			return Application.Current?.Resources[key];
 		}
 
-		private object LoadDataTemplate()
+		private object LoadCharacteristic6e4000002Template()
 		{
 			var viewCell = new ViewCell();
 
@@ -392,7 +392,7 @@ namespace ble.net.sampleapp.view
 			button_RefTemp.Clicked += button_Ref_Clicked;
 			button_RefTemp.Text = "Ref Temp";
 			Grid.SetColumn(button_RefTemp, 0);
-			Grid.SetRow(button_RefTemp, 10);
+			Grid.SetRow(button_RefTemp, 11);
 			grid.Children.Add(button_RefTemp);
 
 			var entryRefTemp = new Entry
@@ -408,7 +408,7 @@ namespace ble.net.sampleapp.view
 			entryRefTemp.SetBinding(Entry.TextProperty, new Binding("WriteValueRefTemp"));
 			entryRefTemp.TextChanged += entryRefTemp_TextChanged;
 			Grid.SetColumn(entryRefTemp, 1);
-			Grid.SetRow(entryRefTemp, 10);
+			Grid.SetRow(entryRefTemp, 11);
 			grid.Children.Add(entryRefTemp);
 
 			// Offset Temp
@@ -420,7 +420,7 @@ namespace ble.net.sampleapp.view
 			buttonOffsetTemp.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsSenhaOk"));
 			buttonOffsetTemp.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSenhaMaster"));
 			Grid.SetColumn(buttonOffsetTemp, 0);
-			Grid.SetRow(buttonOffsetTemp, 11);
+			Grid.SetRow(buttonOffsetTemp, 12);
 			grid.Children.Add(buttonOffsetTemp);
 
 			var entryOffsetTemp = new Entry
@@ -428,7 +428,7 @@ namespace ble.net.sampleapp.view
 				HorizontalOptions = LayoutOptions.StartAndExpand,
 				VerticalOptions = LayoutOptions.Center,
 				Placeholder = "Offset Temp",
-				MaxLength = 2,
+				MaxLength = 3,
 				Keyboard = Keyboard.Text
 			};
 			entryOffsetTemp.SetBinding(InputView.IsReadOnlyProperty, new Binding("IsSenhaOk", converter: (IValueConverter)FindStaticResource("InvertBoolean")));
@@ -436,7 +436,7 @@ namespace ble.net.sampleapp.view
 			entryOffsetTemp.SetBinding(Entry.TextProperty, new Binding("WriteValueOffsetTemp"));
 			entryOffsetTemp.TextChanged += entryOffsetTemp_TextChanged;
 			Grid.SetColumn(entryOffsetTemp, 1);
-			Grid.SetRow(entryOffsetTemp, 11);
+			Grid.SetRow(entryOffsetTemp, 12);
 			grid.Children.Add(entryOffsetTemp);
 
 			stackLayout.Children.Add(grid);

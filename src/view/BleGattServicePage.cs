@@ -14,12 +14,12 @@ namespace ble.net.sampleapp.view
 {
 	public partial class BleGattServicePage : BasePage
 	{
-		private object LoadDataTemplate()
+		private object LoadCharacteristic6e4000004Template()
 		{
 			var viewCell = new ViewCell();
 
 			var frame = new Frame();
-			frame.SetDynamicResource(Layout.PaddingProperty, "GridPadding");
+			frame.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "GridPadding");
 			frame.SetDynamicResource(View.MarginProperty, "GridPadding");
 			frame.VerticalOptions = LayoutOptions.FillAndExpand;
 			frame.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -28,7 +28,7 @@ namespace ble.net.sampleapp.view
 			stackLayout3.Orientation = StackOrientation.Vertical;
 			stackLayout3.HorizontalOptions = LayoutOptions.StartAndExpand;
 			stackLayout3.VerticalOptions = LayoutOptions.CenterAndExpand;
-			stackLayout3.SetDynamicResource(Layout.PaddingProperty, "GridPadding");
+			stackLayout3.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "GridPadding");
 
 			var label = new Label();
 			label.Text = "Leitura Dados AD";

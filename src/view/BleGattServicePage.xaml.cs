@@ -18,12 +18,6 @@ namespace ble.net.sampleapp.view
             m_dialogManager = UserDialogs.Instance;
         }
 
-        void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            var listView = (ListView)sender;
-            listView.SelectedItem = null;
-        }
-
         private void OnTextChanged(object sender, TextChangedEventArgs e)
         {
             if (string.IsNullOrEmpty(e.NewTextValue))

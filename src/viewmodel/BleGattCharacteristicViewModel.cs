@@ -365,7 +365,7 @@ namespace ble.net.sampleapp.viewmodel
                 var ourText = "";
                 foreach (var d_guid in userDescriptions)
                 {
-                    ourText = ourText + d_guid.ToString() + ": " + (await m_gattServer.ReadDescriptorValue(m_serviceGuid, m_characteristicGuid, d_guid))?.ToString() + "\n";
+                    ourText = ourText + d_guid.ToString() + ": " + EncodingUtils.EncodeToBase16String(await m_gattServer.ReadDescriptorValue(m_serviceGuid, m_characteristicGuid, d_guid), true) + "\n";
                 }
                 DescriptorValues = ourText;
             }
