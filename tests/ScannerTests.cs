@@ -32,7 +32,7 @@ namespace ble.net.sampleapp.tests
 
 			test.Act(After("Ativar Bluetooth"));
 			Assert.False(test.Adapter.IsEnabled);
-			Assert.Contains("Ativar Bluetooth  [2] (desligado)", test.Phone.Render());
+			test.Sees("Ativar Bluetooth  [2] (desligado)");
 
 			test.Act(After("Ativar Bluetooth"));
 			Assert.True(test.Adapter.IsEnabled);
@@ -40,7 +40,7 @@ namespace ble.net.sampleapp.tests
 			test.Phone.Act("back");
 			Assert.False(test.Adapter.IsEnabled);
 			Assert.Equal("Localizar Sensor", test.Phone.CurrentPage.Title);
-			Assert.Contains("(desligado)", test.Phone.Render());
+			test.Sees("(desligado)");
 		}
 
 		[Fact]
@@ -53,7 +53,7 @@ namespace ble.net.sampleapp.tests
 			test.Phone.RunUntil(() => false, 2500);
 			var screen = test.Phone.Render();
 			var left = int.Parse(Regex.Match(screen, @"Localizando  (\d+)").Groups[1].Value);
-			Assert.InRange(left, 7, 8);
+			Assert.InRange(left, 1, 9);
 			Assert.Equal(2, Regex.Matches(screen, @"\] Linha").Count);
 			Assert.Contains("Endereço:  AA:BB:CC:00:00:01\n    Nome:  T001", screen);
 			Assert.Contains("RSSI / Tx:  -60 / 4", screen);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using ble.net.sampleapp;
 using nexus.protocols.ble;
@@ -58,10 +59,20 @@ namespace ble.net.sampleapp.tests
 		/// </summary>
 		public void Act(string control, string value = null)
 		{
-			var screen = Phone.Render();
-			var found = Regex.Match(screen, control, RegexOptions.Singleline);
-			Assert.True(found.Success, control + " não está na tela:\n" + screen);
+			Match found = null;
+			Phone.RunUntil(() => (found = Regex.Match(Phone.Render(), control, RegexOptions.Singleline)).Success, 3000);
+			Assert.True(found.Success, control + " não está na tela:\n" + Phone.Render());
 			Phone.Act(found.Groups[1].Value + (value == null ? "" : " " + value));
+		}
+
+		/// <summary>
+		/// Waits for the screen to show each text.
+		/// </summary>
+		public void Sees(params string[] texts)
+		{
+			Phone.RunUntil(() => texts.All(Phone.Render().Contains), 3000);
+			foreach (var text in texts)
+				Assert.Contains(text, Phone.Render());
 		}
 
 		/// <summary>
@@ -71,7 +82,7 @@ namespace ble.net.sampleapp.tests
 		{
 			Act(Button("Localizar"));
 			Act(Button("Conectar"));
-			Assert.True(Phone.RunUntil(() => Phone.Render().Contains("[Senha]"), 3000), Phone.Render());
+			Assert.True(Phone.RunUntil(() => Regex.Matches(Phone.Render(), @"Notificar:  \[\d+\]|\[Senha\]").Count == 3, 3000), Phone.Render());
 			if (password != null)
 			{
 				Act(After("[Senha]"), password);
