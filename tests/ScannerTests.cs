@@ -19,6 +19,7 @@ namespace ble.net.sampleapp.tests
 			Console.SetIn(new StringReader("quit\n"));
 
 			phone.Program.Main(new[] { file });
+			File.Delete(file);
 
 			Assert.StartsWith("== Localizar Sensor ==", screen.ToString());
 			Assert.Contains("[1] [Localizar]  Ativar Bluetooth  [2] (ligado)", screen.ToString());

@@ -30,6 +30,7 @@ namespace ble.net.sampleapp.tests
 			Console.SetOut(Screen);
 			Phone = new Phone(Screen);
 			Adapter = new SimulatedBleAdapter(file);
+			File.Delete(file);
 			Phone.Start(new App(Adapter, Acr.UserDialogs.UserDialogs.Instance));
 		}
 
