@@ -44,24 +44,23 @@ namespace phone
 
 		/// <summary>
 		/// Runs what is queued for the main thread until done() holds or the time is up, and tells
-		/// whether done() holds.
+		/// whether done() holds. Whatever changed the current page, the pages hear of it first.
 		/// </summary>
 		public bool RunUntil(Func<bool> done, int milliseconds = Timeout.Infinite)
 		{
 			var clock = Stopwatch.StartNew();
-			while (!done())
+			while (true)
 			{
+				Update();
+				if (done())
+					return true;
 				var left = milliseconds == Timeout.Infinite ? Timeout.Infinite : milliseconds - (int)clock.ElapsedMilliseconds;
 				if (left <= 0 && milliseconds != Timeout.Infinite)
 					return false;
 				Action action;
 				if (m_queue.TryTake(out action, left))
-				{
 					action();
-					Update();
-				}
 			}
-			return true;
 		}
 
 		public bool HasQuit

@@ -38,23 +38,16 @@ namespace nexus.protocols.ble
 			return Task.CompletedTask;
 		}
 
-		public async Task ScanForBroadcasts(Action<BlePeripheral> onFound, CancellationToken cancel)
+		public Task ScanForBroadcasts(Action<BlePeripheral> onFound, CancellationToken cancel)
 		{
-			try
+			return SimulatedConnection.Repeat(() =>
 			{
-				while (!cancel.IsCancellationRequested)
+				if (IsEnabled)
 				{
-					if (IsEnabled)
-					{
-						foreach (var sensor in Sensors)
-							onFound(new BlePeripheral(sensor.Address, sensor.Name, sensor.Rssi, sensor.TxPower));
-					}
-					await Task.Delay(1000, cancel);
+					foreach (var sensor in Sensors)
+						onFound(new BlePeripheral(sensor.Address, sensor.Name, sensor.Rssi, sensor.TxPower));
 				}
-			}
-			catch (TaskCanceledException)
-			{
-			}
+			}, cancel);
 		}
 
 		public Task<IBleGattServerConnection> ConnectToDevice(BlePeripheral device)

@@ -29,7 +29,7 @@ namespace nexus.protocols.ble.gatt
 
 		public Task<IEnumerable<Guid>> ListServiceCharacteristics(Guid service)
 		{
-			Number(service, m_sensor.Uuid(2));
+			CheckService(service);
 			return Task.FromResult<IEnumerable<Guid>>(new[] { m_sensor.Uuid(2), m_sensor.Uuid(3), m_sensor.Uuid(4) });
 		}
 
@@ -79,7 +79,7 @@ namespace nexus.protocols.ble.gatt
 			if (number == 3)
 			{
 				var cancel = new CancellationTokenSource();
-				Repeat(() => onValue(Value(3)), cancel.Token);
+				_ = Repeat(() => onValue(Value(3)), cancel.Token);
 				subscription = new Subscription(this, number, cancel.Cancel);
 			}
 			else
@@ -104,10 +104,15 @@ namespace nexus.protocols.ble.gatt
 			return Encoding.UTF8.GetBytes(number == 3 ? m_sensor.Status : m_sensor.Setpoints);
 		}
 
-		private int Number(Guid service, Guid characteristic)
+		private void CheckService(Guid service)
 		{
 			if (service != m_sensor.Uuid(1))
 				throw new GattException("Serviço desconhecido: " + service);
+		}
+
+		private int Number(Guid service, Guid characteristic)
+		{
+			CheckService(service);
 			for (var number = 2; number <= 4; number++)
 			{
 				if (characteristic == m_sensor.Uuid(number))
@@ -116,7 +121,10 @@ namespace nexus.protocols.ble.gatt
 			throw new GattException("Característica desconhecida: " + characteristic);
 		}
 
-		private static async void Repeat(Action action, CancellationToken cancel)
+		/// <summary>
+		/// Runs the action now and then once a second, until the token is cancelled.
+		/// </summary>
+		internal static async Task Repeat(Action action, CancellationToken cancel)
 		{
 			try
 			{
