@@ -60,9 +60,8 @@ namespace ble.net.sampleapp.view
                 return;
             }
 
-            string caracter = e.NewTextValue.Substring(e.NewTextValue.Length - 1);
-            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(caracter);
-            if (byte_caracter[0] > 47 && byte_caracter[0] < 91)
+            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(e.NewTextValue);
+            if (Array.TrueForAll(byte_caracter, b => (b > 47 && b < 58) || (b > 64 && b < 91)))
             {
                 return;
             }
@@ -94,6 +93,7 @@ namespace ble.net.sampleapp.view
             {
                 m_dialogManager.Alert("Favor usar a vírgula como separdor de ponto decimal.", "Coef Temp");
                 ((Entry)sender).Text = e.OldTextValue;
+                return;
             }
 
             if (string.IsNullOrEmpty(e.NewTextValue))

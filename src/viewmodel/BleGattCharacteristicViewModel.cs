@@ -766,7 +766,7 @@ namespace ble.net.sampleapp.viewmodel
         }
 
         /// <summary>
-        /// The DAC frame is "4" plus zero padding plus the rounded value, padded for up to three
+        /// The DAC frame is "4" plus zero padding plus the rounded value, padded for up to four
         /// digits. For example, 512 gives "400000512".
         /// </summary>
         private async Task WriteCurrentBytesDAC()
@@ -785,6 +785,9 @@ namespace ble.net.sampleapp.viewmodel
                 break;
             case 3:
                 textValue = "400000" + textValue;
+                break;
+            case 4:
+                textValue = "40000" + textValue;
                 break;
             default:
                 break;
