@@ -1,130 +1,199 @@
 using System;
-
 using Xamarin.Forms;
-
-using ble.net;
-using nexus.core.logging;
-using nexus.core;
-
-using ble.net.sampleapp.viewmodel;
+using System.Text;
 using Acr.UserDialogs;
+using ble.net.sampleapp.viewmodel;
 using ble.net.sampleapp.util;
 
 namespace ble.net.sampleapp.view
 {
-	public partial class BleGattServicePage : BasePage
-	{
-		private object LoadCharacteristic6e4000004Template()
-		{
-			var viewCell = new ViewCell();
+    public partial class BleGattServicePage : BasePage
+    {
+        private readonly IUserDialogs m_dialogManager;
 
-			var frame = new Frame();
-			frame.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "GridPadding");
-			frame.SetDynamicResource(View.MarginProperty, "GridPadding");
-			frame.VerticalOptions = LayoutOptions.FillAndExpand;
-			frame.HorizontalOptions = LayoutOptions.FillAndExpand;
+        public BleGattServicePage(BleGattServiceViewModel model)
+        {
+            InitializeComponent();
+            BindingContext = model;
+            m_dialogManager = UserDialogs.Instance;
+        }
 
-			var stackLayout3 = new StackLayout();
-			stackLayout3.Orientation = StackOrientation.Vertical;
-			stackLayout3.HorizontalOptions = LayoutOptions.StartAndExpand;
-			stackLayout3.VerticalOptions = LayoutOptions.CenterAndExpand;
-			stackLayout3.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "GridPadding");
+        private void OnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            int m_valor = int.Parse(e.NewTextValue);
+            if (m_valor < 0 || m_valor > 4095 )
+            {
+                m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 4095.", "Valores histerese");
+                ((Entry)sender).Text = e.OldTextValue;
+            }
+        }
+        void btnChamarPagina_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Page1());
 
-			var label = new Label();
-			label.Text = "Leitura Dados AD";
-			label.HorizontalOptions = LayoutOptions.StartAndExpand;
-			label.VerticalOptions = LayoutOptions.Start;
-			stackLayout3.Children.Add(label);
+        }
 
-			var grid = new Grid();
-			grid.HorizontalOptions = LayoutOptions.FillAndExpand;
-			grid.VerticalOptions = LayoutOptions.CenterAndExpand;
-			grid.ColumnDefinitions.Add(new ColumnDefinition());
-			grid.ColumnDefinitions.Add(new ColumnDefinition());
-			grid.ColumnDefinitions.Add(new ColumnDefinition());
+        public void valueChange_Slider(object sender, ValueChangedEventArgs e)
+        {
+        }
 
-			var stackLayout = new StackLayout();
-			stackLayout.Orientation = StackOrientation.Horizontal;
-			stackLayout.VerticalOptions = LayoutOptions.Center;
-			stackLayout.HorizontalOptions = LayoutOptions.Start;
-			Grid.SetColumn(stackLayout, 0);
+        private void entryTag_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            if (e.NewTextValue.Length > 4)
+            {
+                m_dialogManager.Alert("Permitido apenas 4 caracteres.", "Tag");
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
 
-			var label2 = new Label();
-			label2.SetBinding(VisualElement.IsEnabledProperty, "CanNotify");
-			label2.SetBinding(VisualElement.IsVisibleProperty, "CanNotify");
-			label2.VerticalTextAlignment = TextAlignment.Center;
-			label2.VerticalOptions = LayoutOptions.CenterAndExpand;
-			label2.Text = "Notificar:";
-			stackLayout.Children.Add(label2);
-			grid.Children.Add(stackLayout);
+            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(e.NewTextValue);
+            if (Array.TrueForAll(byte_caracter, b => (b > 47 && b < 58) || (b > 64 && b < 91)))
+            {
+                return;
+            }
+            else
+            {
+                m_dialogManager.Alert("Caracter não permitido. Os caracteres permitidos são: A a Z (maiúsculo) e 0 a 9.", "Tag");
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+        }
 
-			var stackLayout2 = new StackLayout();
-			stackLayout2.Orientation = StackOrientation.Horizontal;
-			stackLayout2.VerticalOptions = LayoutOptions.Center;
-			stackLayout2.HorizontalOptions = LayoutOptions.Start;
-			Grid.SetColumn(stackLayout2, 1);
+        private void valueChange_SliderDAC(object sender, ValueChangedEventArgs e)
+        {
+        }
 
-			var notifySwitch = new Switch();
-			notifySwitch.SetBinding(Switch.IsToggledProperty, "NotifyEnabled", BindingMode.TwoWay);
-			notifySwitch.VerticalOptions = LayoutOptions.Start;
-			notifySwitch.SetBinding(VisualElement.IsVisibleProperty, "CanNotify");
-			notifySwitch.SetBinding(VisualElement.IsEnabledProperty, "CanNotify");
-			stackLayout2.Children.Add(notifySwitch);
-			grid.Children.Add(stackLayout2);
-			stackLayout3.Children.Add(grid);
+        private void entrySenha_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
 
-			var grid2 = new Grid();
-			grid2.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-			grid2.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-			grid2.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-			grid2.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+        private void entryCoefTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            string caracter = e.NewTextValue.Substring(e.NewTextValue.Length - 1);
+            byte[] byte_caracter = UTF8Encoding.UTF8.GetBytes(caracter);
+            if (byte_caracter[0] == 46)
+            {
+                m_dialogManager.Alert("Favor usar a vírgula como separdor de ponto decimal.", "Coef Temp");
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
 
-			var label3 = new Label();
-			Grid.SetColumn(label3, 0);
-			Grid.SetRow(label3, 1);
-			label3.Text = "Setpoint Zero:";
-			label3.FontAttributes = FontAttributes.Bold;
-			grid2.Children.Add(label3);
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            double m_x;
+            if (!double.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                double m_valor = double.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 9.999)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 9,999.", "Valores Coeficiente de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
+        }
 
-			var label4 = new Label();
-			Grid.SetColumn(label4, 1);
-			Grid.SetRow(label4, 1);
-			label4.SetBinding(Label.TextProperty, "ValueSetpointZero");
-			label4.HorizontalOptions = LayoutOptions.StartAndExpand;
-			grid2.Children.Add(label4);
+        private void entryRefTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                int m_valor = int.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 99)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 99.", "Valores Referencia de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
 
-			var label5 = new Label();
-			Grid.SetColumn(label5, 0);
-			Grid.SetRow(label5, 2);
-			label5.Text = "Setpoint Span:";
-			label5.FontAttributes = FontAttributes.Bold;
-			grid2.Children.Add(label5);
+        }
 
-			var label6 = new Label();
-			Grid.SetColumn(label6, 1);
-			Grid.SetRow(label6, 2);
-			label6.SetBinding(Label.TextProperty, "ValueSetpointSpan");
-			label6.HorizontalOptions = LayoutOptions.StartAndExpand;
-			grid2.Children.Add(label6);
+        private void entryOffsetTemp_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.NewTextValue))
+            {
+                return;
+            }
+            int m_x;
+            if (!int.TryParse(e.NewTextValue, out m_x))
+            {
+                ((Entry)sender).Text = e.OldTextValue;
+                return;
+            }
+            try
+            {
+                int m_valor = int.Parse(e.NewTextValue);
+                if (m_valor < 0 || m_valor > 999)
+                {
+                    m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 999.", "Valores Offset da compensação de temperatura.");
+                    ((Entry)sender).Text = e.OldTextValue;
+                }
+            }
+            catch
+            {
+            }
 
-			var label7 = new Label();
-			Grid.SetColumn(label7, 0);
-			Grid.SetRow(label7, 3);
-			label7.Text = "Histerese:";
-			label7.FontAttributes = FontAttributes.Bold;
-			grid2.Children.Add(label7);
 
-			var label8 = new Label();
-			Grid.SetColumn(label8, 1);
-			Grid.SetRow(label8, 3);
-			label8.SetBinding(Label.TextProperty, "ValueHisterese");
-			label8.HorizontalOptions = LayoutOptions.StartAndExpand;
-			grid2.Children.Add(label8);
-			stackLayout3.Children.Add(grid2);
+        }
 
-			frame.Content = stackLayout3;
-			viewCell.View = frame;
-			return viewCell;
-		}
-	}
+        private void button_Ref_Clicked(object sender, System.EventArgs e)
+        {
+        }
+
+        private void button_Tag_Clicked(object sender, System.EventArgs e)
+        {
+
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            return base.OnBackButtonPressed();
+        }
+
+        void slider_Histerese_ValueChanged(object sender, ValueChangedEventArgs e)
+        {
+        }
+
+        void slider_Span_ValueChanged(object sender, ValueChangedEventArgs e)
+        {
+        }
+    }
 }
