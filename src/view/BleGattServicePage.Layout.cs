@@ -76,9 +76,9 @@ namespace ble.net.sampleapp.view
                 Spacing = 0
             };
             rootLayout.Children.Add(headerLayout);
-            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e4000003", LoadCharacteristic6e4000003Template, false));
-            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e4000004", LoadCharacteristic6e4000004Template, true));
-            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e4000002", LoadCharacteristic6e4000002Template, true));
+            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e400003", LoadCharacteristic6e400003Template, false));
+            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e400004", LoadCharacteristic6e400004Template, true));
+            rootLayout.Children.Add(CreateCharacteristicLayout("CharacteristicUUID6e400002", LoadCharacteristic6e400002Template, true));
 
             Content = rootLayout;
         }

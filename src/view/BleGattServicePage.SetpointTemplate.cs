@@ -14,7 +14,7 @@ namespace ble.net.sampleapp.view
 {
 	public partial class BleGattServicePage : BasePage
 	{
-		private object LoadCharacteristic6e4000004Template()
+		private object LoadCharacteristic6e400004Template()
 		{
 			var viewCell = new ViewCell();
 

@@ -16,7 +16,7 @@ namespace ble.net.sampleapp.view
 			return Application.Current?.Resources[key];
 		}
 
-		private object LoadCharacteristic6e4000002Template()
+		private object LoadCharacteristic6e400002Template()
 		{
 			var viewCell = new ViewCell();
 

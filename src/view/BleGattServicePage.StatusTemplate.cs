@@ -6,7 +6,7 @@ namespace ble.net.sampleapp.view
 	public partial class BleGattServicePage : BasePage
 	{
 		
-		object LoadCharacteristic6e4000003Template()
+		object LoadCharacteristic6e400003Template()
 		{
 			var viewCell = new ViewCell();
 			var frame = new Frame();

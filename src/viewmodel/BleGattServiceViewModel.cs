@@ -19,9 +19,9 @@ namespace ble.net.sampleapp.viewmodel
             var all = characteristics.Select(c => new BleGattCharacteristicViewModel(serviceGuid, c, gattServer, dialogManager)).ToList();
             PageTitle = "Sensor " + deviceName;
             DeviceNameCharacteristic = deviceName;
-            CharacteristicUUID6e4000003 = all.Where(c => c.Id.Contains("6e400003")).ToList();
-            CharacteristicUUID6e4000004 = all.Where(c => c.Id.Contains("6e400004")).ToList();
-            CharacteristicUUID6e4000002 = all.Where(c => c.Id.Contains("6e400002")).ToList();
+            CharacteristicUUID6e400003 = all.Where(c => c.Id.Contains("6e400003")).ToList();
+            CharacteristicUUID6e400004 = all.Where(c => c.Id.Contains("6e400004")).ToList();
+            CharacteristicUUID6e400002 = all.Where(c => c.Id.Contains("6e400002")).ToList();
             UpdateAllCharacteristicsCommand = new Command(() =>
             {
                 foreach (var characteristic in all.Where(c => c.CanRead))
@@ -33,11 +33,11 @@ namespace ble.net.sampleapp.viewmodel
 
         public string DeviceNameCharacteristic { get; }
 
-        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e4000003 { get; }
+        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e400003 { get; }
 
-        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e4000004 { get; }
+        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e400004 { get; }
 
-        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e4000002 { get; }
+        public List<BleGattCharacteristicViewModel> CharacteristicUUID6e400002 { get; }
 
         public ICommand UpdateAllCharacteristicsCommand { get; }
     }
