@@ -550,8 +550,7 @@ namespace ble.net.sampleapp.viewmodel
         {
             var textValue = "100000000";
 
-            UTF8Encoding bytess = new UTF8Encoding();
-            var bytes = bytess.GetBytes(textValue); ;
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
@@ -584,8 +583,7 @@ namespace ble.net.sampleapp.viewmodel
         {
             var textValue = "110000000";
 
-            UTF8Encoding bytess = new UTF8Encoding();
-            var bytes = bytess.GetBytes(textValue); ;
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
@@ -619,8 +617,7 @@ namespace ble.net.sampleapp.viewmodel
         {
             var textValue = "120000000";
 
-            UTF8Encoding bytess = new UTF8Encoding();
-            var bytes = bytess.GetBytes(textValue); ;
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
@@ -686,16 +683,14 @@ namespace ble.net.sampleapp.viewmodel
                 break;
             }
 
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var task = m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var task = m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     WriteValue = "";
                     var retVal = await task;
                     UpdateDisplayedValue(retVal);
@@ -739,16 +734,14 @@ namespace ble.net.sampleapp.viewmodel
             default:
                 break;
             }
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro Histerese enviado com sucesso!");
 
@@ -792,16 +785,14 @@ namespace ble.net.sampleapp.viewmodel
             default:
                 break;
             }
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro DAC enviado com sucesso!");
 
@@ -843,16 +834,14 @@ namespace ble.net.sampleapp.viewmodel
             default:
                 break;
             }
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro Coeficiente de Temperatura enviado com sucesso!");
 
@@ -889,16 +878,14 @@ namespace ble.net.sampleapp.viewmodel
             default:
                 break;
             }
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro Referencia de Temperatura enviado com sucesso!");
 
@@ -938,16 +925,14 @@ namespace ble.net.sampleapp.viewmodel
             default:
                 break;
             }
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
                 try
                 {
                     IsBusy = true;
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro Offset da compensação de Temperatura enviado com sucesso!");
 
@@ -1047,9 +1032,7 @@ namespace ble.net.sampleapp.viewmodel
                 break;
             }
 
-            UTF8Encoding bytes = new UTF8Encoding();
-
-            var test = bytes.GetBytes(textValue);
+            var bytes = Encoding.UTF8.GetBytes(textValue);
 
             if (!StringUtils.IsNullOrEmpty(textValue))
             {
@@ -1060,7 +1043,7 @@ namespace ble.net.sampleapp.viewmodel
                     m_dialogManager.Alert("Após a troca do TAG a conexão precisa ser reiniciada. Favor realizar uma nova varredura dos sensores.", "Alteração do TAG.", "Ok");
                     IsBusy = true;
                     
-                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, test);
+                    var retVal = await m_gattServer.WriteCharacteristicValue(m_serviceGuid, m_characteristicGuid, bytes);
                     UpdateDisplayedValue(retVal);
                     m_dialogManager.Toast("Parâmetro Tag enviado com sucesso!");
                     
