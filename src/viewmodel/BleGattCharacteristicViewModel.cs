@@ -455,7 +455,7 @@ namespace ble.net.sampleapp.viewmodel
 
                     // Any '1' in the flag field counts as ON, so "1", "01" and "10" all show ON.
                     // Anything else, including an empty field, shows OFF.
-                    if (valores[1].ToString().Contains("1"))
+                    if (valores[1].Contains("1"))
                     {
                         ValueSensorState = "ON";
                         ValueSensorStateColor = Xamarin.Forms.Color.Blue;
@@ -475,9 +475,7 @@ namespace ble.net.sampleapp.viewmodel
                     // example, a last field of "aabbccddeeff" gives "ccddeeff".
                     string[] fields = m_characteristicGuid.ToString().Split('-');
                     string lastField = fields[fields.Length - 1];
-                    var resu = lastField.Substring(4);
-
-                     ValueSerialNumber = resu;
+                    ValueSerialNumber = lastField.Substring(4);
                     NameCharacteristic = "Leitura de Parâmetros";
                 }
                 // The stored-setpoint payload is zero, span and hysteresis as the first three
