@@ -24,14 +24,13 @@ namespace ble.net.sampleapp.view
             {
                 return;
             }
-            int m_x;
-            if (!int.TryParse(e.NewTextValue, out m_x))
+            int valor;
+            if (!int.TryParse(e.NewTextValue, out valor))
             {
                 ((Entry)sender).Text = e.OldTextValue;
                 return;
             }
-            int m_valor = int.Parse(e.NewTextValue);
-            if (m_valor < 0 || m_valor > 4095 )
+            if (valor < 0 || valor > 4095 )
             {
                 m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 4095.", "Valores histerese");
                 ((Entry)sender).Text = e.OldTextValue;
@@ -100,16 +99,15 @@ namespace ble.net.sampleapp.view
             {
                 return;
             }
-            double m_x;
-            if (!double.TryParse(e.NewTextValue, out m_x))
+            double valor;
+            if (!double.TryParse(e.NewTextValue, out valor))
             {
                 ((Entry)sender).Text = e.OldTextValue;
                 return;
             }
             try
             {
-                double m_valor = double.Parse(e.NewTextValue);
-                if (m_valor < 0 || m_valor > 9.999)
+                if (valor < 0 || valor > 9.999)
                 {
                     m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 9,999.", "Valores Coeficiente de temperatura.");
                     ((Entry)sender).Text = e.OldTextValue;
@@ -126,16 +124,15 @@ namespace ble.net.sampleapp.view
             {
                 return;
             }
-            int m_x;
-            if (!int.TryParse(e.NewTextValue, out m_x))
+            int valor;
+            if (!int.TryParse(e.NewTextValue, out valor))
             {
                 ((Entry)sender).Text = e.OldTextValue;
                 return;
             }
             try
             {
-                int m_valor = int.Parse(e.NewTextValue);
-                if (m_valor < 0 || m_valor > 99)
+                if (valor < 0 || valor > 99)
                 {
                     m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 99.", "Valores Referencia de temperatura.");
                     ((Entry)sender).Text = e.OldTextValue;
@@ -153,16 +150,15 @@ namespace ble.net.sampleapp.view
             {
                 return;
             }
-            int m_x;
-            if (!int.TryParse(e.NewTextValue, out m_x))
+            int valor;
+            if (!int.TryParse(e.NewTextValue, out valor))
             {
                 ((Entry)sender).Text = e.OldTextValue;
                 return;
             }
             try
             {
-                int m_valor = int.Parse(e.NewTextValue);
-                if (m_valor < 0 || m_valor > 999)
+                if (valor < 0 || valor > 999)
                 {
                     m_dialogManager.Alert("Valor não permitido! Valores válidos entre 0 a 999.", "Valores Offset da compensação de temperatura.");
                     ((Entry)sender).Text = e.OldTextValue;
