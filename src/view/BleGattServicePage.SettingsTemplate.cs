@@ -1,11 +1,12 @@
 #pragma warning disable CS1591
 #pragma warning disable RECS0108
 
+using ble.net.sampleapp.util;
 using Xamarin.Forms;
 
 namespace ble.net.sampleapp.view
 {
-	public partial class BleGattServicePage : global::ble.net.sampleapp.util.BasePage
+	public partial class BleGattServicePage : BasePage
 	{
 		private object FindStaticResource(string key)
 		{
